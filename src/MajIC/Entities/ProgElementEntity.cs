@@ -1,0 +1,31 @@
+using GallaTor.Domain.Entities;
+
+namespace Lordaren.InfraElevage.MajIC.Entities;
+
+/// <summary>
+/// DTO associant un programme et un élément.
+/// <para>
+/// La classe dérive de <see cref="ProgrammeEntityKey"/> mais en 'composite id', la clé est la 
+/// concaténation de 'ELEM_id' et 'PROG_id'.
+/// </para>
+/// </summary>
+public class ProgElementEntity : ProgrammeEntityKey, IEntity, IUpdateTrackingEntity
+{
+    /// <summary>
+    /// Together with ElementId, this forms the key of the association.
+    /// </summary>
+    public int ProgrammeId { get; set; }
+
+    public int ElementId { get; set; }
+
+    /// <summary>
+    /// UMaj and DMaj record the last update; UCre and DCre record the creation.
+    /// </summary>
+    public int UMaj { get; set; }
+
+    public DateTime DMaj { get; set; }
+
+    public int UCre { get; set; }
+
+    public DateTime DCre { get; set; }
+}

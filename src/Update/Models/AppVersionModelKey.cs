@@ -1,0 +1,12 @@
+using GallaTor.Domain.Models;
+
+namespace Lordaren.InfraElevage.Update.Models;
+
+/// <inheritdoc cref="IModelKey"/>
+public class AppVersionModelKey : IModelKey
+{
+    /// <summary>
+    /// Identifiant
+    /// </summary>
+    public int Id { get; set; }
+}
