@@ -75,6 +75,19 @@ public sealed class InfraElevageDapperDataWorker : SqlServerDapperWorker
 		CreateAuthTables();
 
 		CreateSystemAuthRecords();
+
+		// Create the 'majic' and 'maj' schemas with their tables
+		EnqueueCreateDbSqlCommand(
+			"""
+			CREATE SCHEMA majic AUTHORIZATION [dbo];
+			""");
+		CreateMajICTables();
+
+		EnqueueCreateDbSqlCommand(
+			"""
+			CREATE SCHEMA maj AUTHORIZATION [dbo];
+			""");
+		CreateUpdateTables();
 	}
 	#endregion
 
@@ -130,6 +143,187 @@ public sealed class InfraElevageDapperDataWorker : SqlServerDapperWorker
 		                              ON DELETE NO ACTION
 		                          )
 		                          ON [PRIMARY]
+		                          """);
+
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE process.JOB_SCHEDULES (
+		                            Id int IDENTITY(1, 1) NOT NULL,
+		                            Active bit NOT NULL,
+		                            JobTypeId int NOT NULL,
+		                            LogLevel int NOT NULL,
+		                            Options varchar(250) NULL,
+		                            MailIfSuccess varchar(250) NULL,
+		                            MailIfFailure varchar(250) NULL,
+		                            CronSecond varchar(50) NOT NULL,
+		                            CronMinute varchar(50) NOT NULL,
+		                            CronHour varchar(50) NOT NULL,
+		                            CronDayOfMonth varchar(50) NOT NULL,
+		                            CronMonth varchar(50) NOT NULL,
+		                            CronDayOfWeek varchar(50) NOT NULL,
+		                            Description varchar(250) NOT NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT JOB_SCHEDULES_pk PRIMARY KEY (Id)
+		                          )
+		                          """);
+
+		// For each job type: its last created job (ranked by creation date) and the number of its
+		// jobs that have not ended yet.
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE VIEW process.V_JOB_TYPES_INFO AS
+		                          SELECT jt.Id,
+		                                 lj.Id AS LastCreatedJobId,
+		                                 lj.DtCreation AS LastCreatedJobDate,
+		                                 (SELECT COUNT(*) FROM process.JOBS p
+		                                  WHERE ((p.JobTypeId = jt.Id) AND (p.EndTime IS NULL))) AS NbJobsPending
+		                          FROM process.JOB_TYPES jt
+		                          LEFT JOIN (SELECT j.Id, j.JobTypeId, j.DtCreation,
+		                                            ROW_NUMBER() OVER (PARTITION BY j.JobTypeId ORDER BY j.DtCreation DESC) AS Rang
+		                                     FROM process.JOBS j) AS lj
+		                            ON ((lj.JobTypeId = jt.Id) AND (lj.Rang = 1))
+		                          """);
+	}
+
+	/// <summary>
+	/// MajIC refresh programmes: programmes, their elements (through PROG_ELEMENTS), the tables each
+	/// element fills and the instructions that load each table.
+	/// </summary>
+	private void CreateMajICTables()
+	{
+		// Programme Ids are codes given by the caller.
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE majic.PROGRAMMES (
+		                            Id varchar(20) NOT NULL,
+		                            Description varchar(250) NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT PROGRAMMES_pk PRIMARY KEY (Id)
+		                          )
+		                          """);
+
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE majic.ELEMENTS (
+		                            Id int IDENTITY(1, 1) NOT NULL,
+		                            TypePanel int NOT NULL,
+		                            TitreLabel varchar(100) NULL,
+		                            TitreElement varchar(100) NULL,
+		                            NumColonne tinyint NOT NULL,
+		                            NumLigne tinyint NOT NULL,
+		                            Description varchar(250) NULL,
+		                            ProcDebut varchar(250) NULL,
+		                            DtMaj datetime NULL,
+		                            NbEnr int NULL,
+		                            TpsExec bigint NULL,
+		                            ProcFin varchar(250) NULL,
+		                            ModeRechargement tinyint NULL,
+		                            BDProcDebut varchar(250) NULL,
+		                            BDProcFin varchar(250) NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT ELEMENTS_pk PRIMARY KEY (Id)
+		                          )
+		                          """);
+
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE majic.TABLES (
+		                            Id int IDENTITY(1, 1) NOT NULL,
+		                            ElementId int NOT NULL,
+		                            TitreTable varchar(100) NULL,
+		                            ProcDebut varchar(250) NULL,
+		                            ProcChargement varchar(250) NULL,
+		                            CondEffacement varchar(max) NULL,
+		                            NomTableLocale varchar(100) NULL,
+		                            ProcFin varchar(250) NULL,
+		                            DtMaj datetime NULL,
+		                            NbEnr int NULL,
+		                            TpsExec bigint NULL,
+		                            ModeEffacement tinyint NOT NULL,
+		                            BDLocale varchar(100) NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT TABLES_pk PRIMARY KEY (Id)
+		                          )
+		                          """);
+
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE majic.INSTRUCTIONS (
+		                            Id int IDENTITY(1, 1) NOT NULL,
+		                            TableId int NOT NULL,
+		                            DbConnexion tinyint NOT NULL,
+		                            SqlText varchar(max) NULL,
+		                            Ordre tinyint NOT NULL,
+		                            AvecDepartement bit NOT NULL,
+		                            Departement varchar(250) NULL,
+		                            DtMaj datetime NULL,
+		                            NbEnr int NULL,
+		                            TpsExec bigint NULL,
+		                            TimeOut int NOT NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT INSTRUCTIONS_pk PRIMARY KEY (Id)
+		                          )
+		                          """);
+
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE majic.PROG_ELEMENTS (
+		                            ProgrammeId varchar(20) NOT NULL,
+		                            ElementId int NOT NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT PROG_ELEMENTS_pk PRIMARY KEY (ProgrammeId, ElementId)
+		                          )
+		                          """);
+	}
+
+	/// <summary>
+	/// Application versions and the files of each version.
+	/// </summary>
+	private void CreateUpdateTables()
+	{
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE maj.APPVERSIONS (
+		                            Id int IDENTITY(1, 1) NOT NULL,
+		                            ApplicationId int NOT NULL,
+		                            Version varchar(50) NOT NULL,
+		                            IsRelease bit NOT NULL,
+		                            PublicationDate datetimeoffset(0) NOT NULL,
+		                            IsAvailable bit NOT NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT APPVERSIONS_pk PRIMARY KEY (Id)
+		                          )
+		                          """);
+
+		EnqueueCreateDbSqlCommand("""
+		                          CREATE TABLE maj.APPFILES (
+		                            Id int IDENTITY(1, 1) NOT NULL,
+		                            AppVersionId int NOT NULL,
+		                            CheminRelatif varchar(250) NOT NULL,
+		                            NomFichier varchar(250) NOT NULL,
+		                            Extension varchar(20) NOT NULL,
+		                            DateModif datetime NOT NULL,
+		                            Taille bigint NOT NULL,
+		                            Hash varchar(128) NOT NULL,
+		                            UMaj int NOT NULL,
+		                            DMaj datetime NOT NULL,
+		                            UCre int NOT NULL,
+		                            DCre datetime NOT NULL,
+		                            CONSTRAINT APPFILES_pk PRIMARY KEY (Id)
+		                          )
 		                          """);
 	}
 

@@ -7,7 +7,6 @@ using Lordaren.Core.Security;
 using Lordaren.InfraElevage.Auth.Models;
 using GallaTor.Data;
 using GallaTor.Domain.Authorization.Models;
-using GallaTor.Domain.StrongIds;
 using GallaTor.Extensions;
 using Dapper;
 using Microsoft.Extensions.Logging;
@@ -484,7 +483,7 @@ public class UsersRepository : RootUpdatableRepository<User, UserId, UserModel, 
         // this role, that is, the users the role can still be given to.
         var sql = $@"SELECT u.*
                      FROM (SELECT RoleId, UserId
-                           FROM auth.{
+                           FROM {
                                BuildDbObjectName(_userRolesTable)
                            }
                            WHERE RoleId = @rolId
@@ -631,14 +630,15 @@ public class UsersRepository : RootUpdatableRepository<User, UserId, UserModel, 
         ApplicationId applicationId,
         CancellationToken cancellationToken)
     {
-        var sql = ("SELECT * FROM " + BuildDbObjectName(_userRolesTable) + @"
+        var sql = ("SELECT * FROM " + BuildDbObjectName(_userRolesTable) + @" ur
+                     INNER JOIN " + BuildDbObjectName("auth.ROLES") + @" r ON (ur.RoleId = r.Id)
                      WHERE ((UserId = @id) AND (ApplicationId = @applicationId))
                      ORDER BY RoleId ASC;").Flatten();
         var dbModels = await DB.QueryAsync<UserRoleModelKey>(sql,
             new
             {
-                id,
-                applicationId
+                id = id.UsrId,
+                applicationId = applicationId.AppId
             },
             cancellationToken: cancellationToken);
         var roleIds = Mapper.MapList<RoleId>(dbModels);

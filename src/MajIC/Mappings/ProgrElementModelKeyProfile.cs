@@ -16,7 +16,8 @@ public sealed class ProgrElementModelKeyProfile : MappingProfile<ProgElementMode
     /// </summary>
     protected override ProgElementId InternalMap(ProgElementModelKey src)
     {
-        var progId = new ProgrammeId(src.ProgrammeId), elemId = new ElementId(src.ElementId);
+        var progId = new ProgrammeId(src.ProgrammeId);
+        var elemId = new ElementId(src.ElementId);
         return new ProgElementId(progId, elemId);
     }
     protected override ProgElementModelKey InternalMapBack(ProgElementId src)

@@ -8,7 +8,8 @@ namespace Lordaren.InfraElevage.MajIC.Models
     /// </summary>
     public class ElementModel :
         ElementModelKey,
-        IModel
+        IModel,
+        IUpdateTrackingModel
     {
         /// <summary>
         /// Stored as int; the mapping back casts the entity's TypePanel to int.

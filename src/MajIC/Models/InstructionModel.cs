@@ -8,7 +8,8 @@ namespace Lordaren.InfraElevage.MajIC.Models
     /// </summary>
     public class InstructionModel :
         InstructionModelKey,
-        IModel
+        IModel,
+        IUpdateTrackingModel
     {
         public int TableId { get; set; }
 

@@ -8,7 +8,8 @@ namespace Lordaren.InfraElevage.MajIC.Models
     /// </summary>
     public class ProgElementModel :
         ProgElementModelKey,
-        IModel
+        IModel,
+        IUpdateTrackingModel
     {
         #region IUpdateTrackingModel
 

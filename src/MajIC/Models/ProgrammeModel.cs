@@ -9,7 +9,8 @@ namespace Lordaren.InfraElevage.MajIC.Models
     /// </summary>
     public class ProgrammeModel :
         ProgrammeModelKey,
-        IModel
+        IModel,
+        IUpdateTrackingModel
     {
         /// <summary>
         /// Only the description sits beside the string key and the audit fields.

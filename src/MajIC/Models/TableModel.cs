@@ -8,7 +8,8 @@ namespace Lordaren.InfraElevage.MajIC.Models
     /// </summary>
     public class TableModel :
         TableModelKey,
-        IModel
+        IModel,
+        IUpdateTrackingModel
     {
         /// <summary>
         /// The foreign key queried by TablesRepository.GetAllByElementAsync.

@@ -146,10 +146,10 @@ public class AppVersionsRepository : RootUpdatableWithUserRepository<AppVersion,
         var latestVersion = semVersions.Keys.Max(SemVersion.SortOrderComparer);
         var appVersionModel = semVersions[latestVersion!];
 
-        var appVersion = BuildEntity(appVersionModel);
-        appVersion.Files = await GetFilesAsync(appVersion.Id!, cancellationToken);
+        var latestAppVersion = BuildEntity(appVersionModel);
+        latestAppVersion.Files = await GetFilesAsync(latestAppVersion.Id!, cancellationToken);
 
-        return appVersion;
+        return latestAppVersion;
     }
 
 
