@@ -74,7 +74,7 @@ public class MajICTests : DatabaseTest
 
         var link = await Links.InsertGetEntityWithPkAsync(new ProgElement { Id = new ProgElementId(programmeId, elementId!) }, Creator, None);
         Assert.Equal((programmeId, elementId, 2), (link!.Id!.ProgId, link.Id.ElemId, link.UCre));
-        Assert.Equal(link.Id, (await Links.GetByIdAsync(link.Id, None)).Id);
+        Assert.Equal(link.Id, (await Links.GetByIdAsync(link.Id, None))!.Id);
         Assert.Equal([elementId], (await Links.GetAllByProgrammeAsync(programmeId, None)).Select(e => e.Id));
         Assert.True(await Links.DeleteAsync(link.Id, None));
         Assert.Empty(await Links.GetAllAsync(None));

@@ -1,4 +1,4 @@
-// Stand-in for GallaTor.Domain.Models and GallaTor.Domain.Entities (markers of the GallaTor framework).
+// Stand-in for GallaTor.Domain.Models, GallaTor.Domain.Entities and GallaTor.Core.Identifiers (markers of the GallaTor framework).
 namespace GallaTor.Domain.Models
 {
     /// <summary>Modèle d'une ligne de base de données.</summary>

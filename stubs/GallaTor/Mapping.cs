@@ -163,11 +163,6 @@ internal static class EntityBuilder
     /// <summary>Un objet de type T rempli par nom depuis une ligne.</summary>
     public static T Create<T>(IDictionary<string, object?> row)
     {
-        if (typeof(T).IsValueType || typeof(T) == typeof(string))
-        {
-            return (T)ConvertTo(row.Values.FirstOrDefault(), typeof(T))!;
-        }
-
         return (T)Fill(Activator.CreateInstance(typeof(T))!, ToValues(row), null);
     }
 
@@ -207,12 +202,12 @@ internal static class EntityBuilder
 
         if (target == typeof(Guid))
         {
-            return value is byte[] bytes ? new Guid(bytes) : Guid.Parse(value.ToString()!);
+            return Guid.Parse(value.ToString()!);
         }
 
         if (target == typeof(DateTimeOffset))
         {
-            return value is DateTime dt ? new DateTimeOffset(dt) : DateTimeOffset.Parse(value.ToString()!, CultureInfo.InvariantCulture);
+            return DateTimeOffset.Parse(value.ToString()!, CultureInfo.InvariantCulture);
         }
 
         if (target == typeof(DateTime) && value is string text)

@@ -20,10 +20,8 @@ public abstract partial class SqlServerDapperWorker : IDapperDbTransaction, IDis
 {
     private static readonly Dictionary<string, Type> SqlTypes = new(StringComparer.OrdinalIgnoreCase)
     {
-        ["int"] = typeof(int), ["integer"] = typeof(int), ["smallint"] = typeof(short), ["tinyint"] = typeof(byte),
-        ["bigint"] = typeof(long), ["bit"] = typeof(bool), ["uniqueidentifier"] = typeof(Guid), ["datetime"] = typeof(DateTime),
-        ["datetime2"] = typeof(DateTime), ["date"] = typeof(DateTime), ["datetimeoffset"] = typeof(DateTimeOffset),
-        ["decimal"] = typeof(decimal), ["numeric"] = typeof(decimal), ["float"] = typeof(double)
+        ["int"] = typeof(int), ["integer"] = typeof(int), ["tinyint"] = typeof(byte), ["bigint"] = typeof(long), ["bit"] = typeof(bool),
+        ["uniqueidentifier"] = typeof(Guid), ["datetime"] = typeof(DateTime), ["datetimeoffset"] = typeof(DateTimeOffset)
     };
 
     private readonly Queue<string> _createDbCommands = new();
