@@ -61,8 +61,10 @@ public class MajICTests : DatabaseTest
         var table = await Tables.InsertGetEntityAsync(NewTable(elementId!, "T_COLLECTE"), Creator, None);
         Assert.Equal((elementId, "t_debut", "t_charge", "WHERE Annee = 2026", "t_fin", (byte)3, "LOCALE"),
                      (table!.ElementId, table.ProcedureDebut, table.ProcedureChargement, table.ConditionsEffacement, table.ProcedureFin, table.ModeEffacement, table.BDLocale));
-        table.NombreEnregistrements = 10;
-        Assert.Equal(10, (await Tables.UpdateGetEntityAsync(table, Editor, None))!.NombreEnregistrements);
+        Assert.Equal((null, null, null), (table.DateMaj, table.NombreEnregistrements, table.TempsExecution));
+        (table.DateMaj, table.NombreEnregistrements, table.TempsExecution) = (new DateTime(2026, 12, 2), 10, 250L);
+        var loadedTable = await Tables.UpdateGetEntityAsync(table, Editor, None);
+        Assert.Equal((new DateTime(2026, 12, 2), 10, 250L), (loadedTable!.DateMaj, loadedTable.NombreEnregistrements, loadedTable.TempsExecution));
 
         var instructions = Get<IInstructionsRepository>();
         var instruction = new Instruction { TableId = table.Id!, DbConnexion = 2, SqlText = "DELETE FROM T_COLLECTE;", Ordre = 1, AvecDepartement = true, Departement = "35", TimeOut = 600 };
@@ -70,6 +72,10 @@ public class MajICTests : DatabaseTest
         var loaded = (await instructions.GetAllByTableAsync(table.Id!, None)).Single();
         Assert.Equal(((byte)2, "DELETE FROM T_COLLECTE;", (byte)1, true, "35", 600, (int?)null),
                      (loaded.DbConnexion, loaded.SqlText, loaded.Ordre, loaded.AvecDepartement, loaded.Departement, loaded.TimeOut, loaded.NombreEnregistrements));
+        (loaded.DateMaj, loaded.NombreEnregistrements, loaded.TempsExecution, loaded.SqlText) = (new DateTime(2026, 12, 3), 5, 40L, "TRUNCATE TABLE T_COLLECTE;");
+        Assert.True(await instructions.UpdateAsync(loaded, Editor, None));
+        var rerun = await instructions.GetByIdAsync(loaded.Id!, None);
+        Assert.Equal((new DateTime(2026, 12, 3), 5, 40L, "TRUNCATE TABLE T_COLLECTE;"), (rerun!.DateMaj, rerun.NombreEnregistrements, rerun.TempsExecution, rerun.SqlText));
         Assert.True(await instructions.DeleteAsync(loaded.Id!, None));
 
         var link = await Links.InsertGetEntityWithPkAsync(new ProgElement { Id = new ProgElementId(programmeId, elementId!) }, Creator, None);

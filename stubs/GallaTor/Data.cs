@@ -1,4 +1,4 @@
-// Stand-in for GallaTor.Data (repository services, worker options, transactions and table mappings of the GallaTor framework).
+// Stand-in for GallaTor.Data (worker options, transactions and table mappings of the GallaTor framework).
 using System.Reflection;
 using GallaTor.Domain.Models;
 

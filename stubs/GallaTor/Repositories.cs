@@ -1,4 +1,4 @@
-// Stand-in for GallaTor.Domain.Repositories.BaseRepository and GallaTor.Data.Repositories (the Dapper repository bases of the GallaTor framework).
+// Stand-in for GallaTor.Domain.Repositories.BaseRepository and GallaTor.Data.Repositories (the Dapper repository bases and their services of the GallaTor framework).
 using GallaTor.Data;
 using GallaTor.Data.SqlServer;
 using GallaTor.Domain.Authorization.StrongIds;

@@ -1,4 +1,5 @@
-// Stand-in for Lordaren.Core (database names, database checker, system settings and password helper of the Lordaren core package).
+// Stand-in for Lordaren.Core (database names, database checker, system settings and password helper of the Lordaren core package)
+// and for Lordaren.Apps.BackendApi (its settings).
 using System.Security.Cryptography;
 using GallaTor.Data.SqlServer;
 using Microsoft.Extensions.DependencyInjection;
