@@ -21,9 +21,8 @@ public enum ProfileMode
 /// <summary>Profil de mapping, sans ses types.</summary>
 public abstract class MappingProfile
 {
-    protected MappingProfile(ProfileMode mode) => Mode = mode;
-
-    public ProfileMode Mode { get; }
+    /// <param name="mode">Sens déclarés ; le mapper appelle le sens demandé, le profil refuse ceux qu'il n'a pas.</param>
+    protected MappingProfile(ProfileMode mode) { }
 
     /// <summary>Le mapper qui a chargé le profil.</summary>
     protected internal Mapper Mapper { get; internal set; } = null!;

@@ -19,13 +19,8 @@ namespace Lordaren.Core.Data
     {
         private readonly IServiceProvider _serviceProvider;
 
-        protected BaseDapperDBChecker(IServiceProvider serviceProvider, string databaseName)
-        {
-            _serviceProvider = serviceProvider;
-            DatabaseName = databaseName;
-        }
-
-        public string DatabaseName { get; }
+        /// <param name="databaseName">Nom de la base ; le worker tient le sien de sa chaîne de connexion.</param>
+        protected BaseDapperDBChecker(IServiceProvider serviceProvider, string databaseName) => _serviceProvider = serviceProvider;
 
         /// <summary>
         /// Crée la base quand elle n'existe pas ; vrai quand elle vient d'être créée.
