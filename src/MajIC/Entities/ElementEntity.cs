@@ -13,19 +13,22 @@ public class ElementEntity : ElementEntityKey, IEntity, IUpdateTrackingEntity
     /// </summary>
     public int TypePanel { get; set; }
 
-    public string TitreLabel { get; set; } = default!;
+    public string? TitreLabel { get; set; }
 
     public string? TitreElement { get; set; }
 
     /// <summary>
     /// Défini la position colonne dans le formulaire d'import.
+    /// <para>
+    /// Column and row numbers are bytes, so a position ranges 0 to 255.
+    /// </para>
     /// </summary>
-    public int NumColonne { get; set; }
+    public byte NumColonne { get; set; }
 
     /// <summary>
     /// Défini la position ligne dans le formulaire d'import.
     /// </summary>
-    public int NumLigne { get; set; }
+    public byte NumLigne { get; set; }
 
     public string? Description { get; set; }
 
@@ -33,12 +36,13 @@ public class ElementEntity : ElementEntityKey, IEntity, IUpdateTrackingEntity
 
     /// <summary>
     /// Date of the last import of this element, with its record count and execution time.
+    /// Null until the element has run at least once, like NbEnr and TpsExec.
     /// </summary>
-    public DateTime DtMaj { get; set; }
+    public DateTime? DtMaj { get; set; }
 
-    public int NbEnr { get; set; }
+    public int? NbEnr { get; set; }
 
-    public decimal TpsExec { get; set; }
+    public long? TpsExec { get; set; }
 
     public string? ProcFin { get; set; }
 

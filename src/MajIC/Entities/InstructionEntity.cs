@@ -21,12 +21,15 @@ public class InstructionEntity : InstructionEntityKey, IEntity, IUpdateTrackingE
     /// <summary>
     /// SQL à executer. 
     /// </summary>
-    public string SqlText { get; set; } = default!;
+    public string? SqlText { get; set; }
 
     /// <summary>
     /// Ordre dans la collection des instructions associées à un élément.
+    /// <para>
+    /// Ordre is a byte, so a table holds at most 256 distinct step positions.
+    /// </para>
     /// </summary>
-    public int Ordre { get; set; }
+    public byte Ordre { get; set; }
 
     /// <summary>
     /// Avec département ?
@@ -39,21 +42,18 @@ public class InstructionEntity : InstructionEntityKey, IEntity, IUpdateTrackingE
     /// Si null et AvecDepartement = true alors tous les départements.
     /// </para>
     /// </summary>
-    public int? Departement { get; set; }
-
-    public DateTime DtMaj { get; set; }
+    public string? Departement { get; set; }
 
     /// <summary>
-    /// Record count and execution time of the last run.
+    /// Statistics of the last run; null when the step has not run.
     /// </summary>
-    public int NbEnr { get; set; }
+    public DateTime? DtMaj { get; set; }
 
-    public decimal TpsExec { get; set; }
+    public int? NbEnr { get; set; }
 
-    /// <summary>
-    /// Null when no timeout is set for the instruction.
-    /// </summary>
-    public int? TimeOut { get; set; }
+    public long? TpsExec { get; set; }
+
+    public int TimeOut { get; set; }
 
     /// <summary>
     /// UMaj and DMaj record the last update; UCre and DCre record the creation.

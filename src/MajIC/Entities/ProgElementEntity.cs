@@ -5,19 +5,12 @@ namespace Lordaren.InfraElevage.MajIC.Entities;
 /// <summary>
 /// DTO associant un programme et un élément.
 /// <para>
-/// La classe dérive de <see cref="ProgrammeEntityKey"/> mais en 'composite id', la clé est la 
-/// concaténation de 'ELEM_id' et 'PROG_id'.
+/// La classe dérive de <see cref="ProgElementEntityKey"/> : en 'composite id', la clé est la 
+/// concaténation de 'ELEM_id' et 'PROG_id'. Elle ne porte que les champs de suivi.
 /// </para>
 /// </summary>
-public class ProgElementEntity : ProgrammeEntityKey, IEntity, IUpdateTrackingEntity
+public class ProgElementEntity : ProgElementEntityKey, IEntity, IUpdateTrackingEntity
 {
-    /// <summary>
-    /// Together with ElementId, this forms the key of the association.
-    /// </summary>
-    public int ProgrammeId { get; set; }
-
-    public int ElementId { get; set; }
-
     /// <summary>
     /// UMaj and DMaj record the last update; UCre and DCre record the creation.
     /// </summary>

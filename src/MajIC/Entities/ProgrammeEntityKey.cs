@@ -8,7 +8,7 @@ namespace Lordaren.InfraElevage.MajIC.Entities;
 public class ProgrammeEntityKey : IEntityKey
 {
     /// <summary>
-    /// Primary key of a programme.
+    /// Primary key of a programme: a string code, unlike the integer keys of the other refresh records.
     /// </summary>
-    public int Id { get; set; }
+    public string? Id { get; set; }
 }

@@ -16,7 +16,7 @@ public sealed class ProgrammeEntityKeyProfile : MappingProfile<ProgrammeEntityKe
 
     protected override ProgrammeId ProcessMap(IMapper mapper, ProgrammeEntityKey src)
     {
-        // The key's int Id is wrapped unchanged in the strong id.
+        // The key's string Id is wrapped unchanged in the strong id.
         return new ProgrammeId(src.Id);
     }
 
