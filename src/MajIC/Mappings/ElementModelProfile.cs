@@ -38,7 +38,7 @@ namespace Lordaren.InfraElevage.MajIC.Mappings
             {
                 Id = id,
 
-                TypePanel = (int)src.TypePanel,
+                TypePanel = src.TypePanel,
                 TitreLabel = src.TitreLabel,
                 TitreElement = src.TitreElement,
                 NumColonne = src.NumColonne,
@@ -50,7 +50,7 @@ namespace Lordaren.InfraElevage.MajIC.Mappings
                 NbEnr = src.NombreEnregistrements,
                 TpsExec = src.TempsExecution,
                 ProcFin = src.ProcedureFin,
-                ModeRechargement = (byte)src.ModeRechargement,
+                ModeRechargement = src.ModeRechargement,
                 BDProcDebut = src.BDProcedureDebut,
                 BDProcFin = src.BDProcedureFin
             };

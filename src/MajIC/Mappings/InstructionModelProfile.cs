@@ -39,7 +39,7 @@ namespace Lordaren.InfraElevage.MajIC.Mappings
                 Id = id,
 
                 TableId = src.TableId.TId,
-                DbConnexion = (byte)src.DbConnexion,
+                DbConnexion = src.DbConnexion,
                 SqlText = src.SqlText,
                 Ordre = src.Ordre,
                 AvecDepartement = src.AvecDepartement,

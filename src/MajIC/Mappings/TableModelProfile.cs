@@ -1,4 +1,3 @@
-using System;
 using GallaTor.Mapping;
 using Lordaren.InfraElevage.MajIC.Entities;
 using Lordaren.InfraElevage.MajIC.Models;
@@ -17,7 +16,7 @@ public sealed class TableModelProfile : BaseUpdateTrackingMappingProfile<TableMo
     {
         // A Table with no Id maps back with key 0, so a row that has not been saved yet can still
         // be converted.
-        System.Int32        tableKey = 0;
+        int tableKey = 0;
         if (src.Id is not null)
             tableKey = src.Id.TId;
 
@@ -35,7 +34,7 @@ public sealed class TableModelProfile : BaseUpdateTrackingMappingProfile<TableMo
                           DtMaj = src.DateMaj,
                           NbEnr = src.NombreEnregistrements,
                           TpsExec = src.TempsExecution,
-                          ModeEffacement = (Byte) src.ModeEffacement,
+                          ModeEffacement = src.ModeEffacement,
                           BDLocale = src.BDLocale
                       };
 

@@ -12,7 +12,7 @@ namespace Lordaren.InfraElevage.MajIC.Models
         IUpdateTrackingModel
     {
         /// <summary>
-        /// Stored as int; the mapping back casts the entity's TypePanel to int.
+        /// Stored as int, like the entity's TypePanel.
         /// </summary>
         public int TypePanel { get; set; }
 

@@ -14,8 +14,7 @@ namespace Lordaren.InfraElevage.MajIC.Models
         public int TableId { get; set; }
 
         /// <summary>
-        /// The mapping back casts the entity's DbConnexion to byte, so its values must fit in
-        /// 0–255.
+        /// A byte, like the entity's DbConnexion, so its values fit in 0–255.
         /// </summary>
         public byte DbConnexion { get; set; }
 

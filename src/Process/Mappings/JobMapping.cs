@@ -76,7 +76,7 @@ public sealed class JobModelProfile : MappingProfile<JobModel, Job>
             StartTime = src.StartTime,
             StartRunnerId = null,
             EndTime = src.EndTime,
-            ResultCode = src.ResultCode is null ? default(int?) : (int)src.ResultCode.Value,
+            ResultCode = (int?)src.ResultCode,
             ResultMessage = src.ResultMessage
         };
 
