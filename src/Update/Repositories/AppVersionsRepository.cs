@@ -252,7 +252,7 @@ public class AppVersionsRepository : RootUpdatableWithUserRepository<AppVersion,
     {
         // The database delete and the folder removal share one transaction, so the row stays if
         // anything fails before the commit.
-        var transacionGuid = BeginTransaction();
+        var transactionGuid = BeginTransaction();
 
         try
         {
@@ -261,7 +261,7 @@ public class AppVersionsRepository : RootUpdatableWithUserRepository<AppVersion,
             if (appVersion == null)
             {
                 Logger.LogError("La version d'application identifiée '{id}' n'a pu être chargée depuis le base de données.", id);
-                RollbackTransaction(transacionGuid);
+                RollbackTransaction(transactionGuid);
                 return false;
             }
 
@@ -271,11 +271,11 @@ public class AppVersionsRepository : RootUpdatableWithUserRepository<AppVersion,
             if (application == null)
             {
                 Logger.LogError("L'application identifiée '{ApplicationId}' n'a pu être chargée depuis le base de données.", appVersion.ApplicationId);
-                RollbackTransaction(transacionGuid);
+                RollbackTransaction(transactionGuid);
                 return false;
             }
 
-            var backendApiSettingsSettings = ServiceProvider.GetRequiredService<IOptions<BackendApiSettings>>();
+            var backendApiSettings = ServiceProvider.GetRequiredService<IOptions<BackendApiSettings>>();
             var fs = ServiceProvider.GetRequiredService<IFileSystem>();
 
             // Suppression de la version de l'application
@@ -283,7 +283,7 @@ public class AppVersionsRepository : RootUpdatableWithUserRepository<AppVersion,
             if (!deleted)
             {
                 Logger.LogError("Une erreur s'est produite lors de la suppression de la version d'application identifiée '{id}' dans le base de données.", id);
-                RollbackTransaction(transacionGuid);
+                RollbackTransaction(transactionGuid);
                 return false;
             }
 
@@ -291,7 +291,7 @@ public class AppVersionsRepository : RootUpdatableWithUserRepository<AppVersion,
             var dirPath = fs.Path.Combine(application.Code, appVersion.Version);
             // Storage layout is root, then application code, then version; for example code "APP"
             // and version "1.2.0" give UpdateStoragePath/APP/1.2.0.
-            var dirFullPath = fs.Path.Combine(backendApiSettingsSettings.Value.UpdateStoragePath, dirPath);
+            var dirFullPath = fs.Path.Combine(backendApiSettings.Value.UpdateStoragePath, dirPath);
             var dirInfo = fs.DirectoryInfo.New(dirFullPath);
             // A missing folder is not an error; the delete still commits.
             if (dirInfo.Exists)
@@ -301,14 +301,14 @@ public class AppVersionsRepository : RootUpdatableWithUserRepository<AppVersion,
                 dirInfo.Delete(recursive: true);
             }
 
-            CommitTransaction(transacionGuid);
+            CommitTransaction(transactionGuid);
             return true;
         }
         catch (Exception ex)
         {
             Logger.LogError(ex, "Une exception s'est produite : {Message}", ex.Message);
             
-            RollbackTransaction(transacionGuid);
+            RollbackTransaction(transactionGuid);
             return false;
         }
     }
