@@ -4,7 +4,7 @@ using Lordaren.Authentication.Repositories;
 
 namespace Lordaren.InfraElevage.Tests;
 
-/// <summary>Jobs 2 to 7: applications, resources, roles, permissions, users and sign-in.</summary>
+/// <summary>Applications, resources, roles, permissions, users and sign-in.</summary>
 public class AuthTests : DatabaseTest
 {
     private IApplicationRepository Applications => Get<IApplicationRepository>();

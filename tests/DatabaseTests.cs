@@ -3,7 +3,7 @@ using Lordaren.InfraElevage.Data;
 
 namespace Lordaren.InfraElevage.Tests;
 
-/// <summary>Job 1: the checker creates the database once, with its seed rows.</summary>
+/// <summary>The checker creates the database once, with its seed rows.</summary>
 public class DatabaseTests : DatabaseTest
 {
     [Fact]

@@ -5,7 +5,7 @@ using Lordaren.InfraElevage.MajIC.StrongIds;
 
 namespace Lordaren.InfraElevage.Tests;
 
-/// <summary>Job 8: MajIC refresh programmes, elements, tables, instructions and their links.</summary>
+/// <summary>MajIC refresh programmes, elements, tables, instructions and their links.</summary>
 public class MajICTests : DatabaseTest
 {
     private static readonly UserId Creator = new(2);

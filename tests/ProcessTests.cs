@@ -6,7 +6,7 @@ using Microsoft.Extensions.Logging;
 
 namespace Lordaren.InfraElevage.Tests;
 
-/// <summary>Jobs 9 to 11: job types and their infos, jobs by status, job views and schedules.</summary>
+/// <summary>Job types and their infos, jobs by status, job views and schedules.</summary>
 public class ProcessTests : DatabaseTest
 {
     private static readonly DateTimeOffset T0 = new(2026, 12, 1, 8, 0, 0, TimeSpan.FromHours(1));

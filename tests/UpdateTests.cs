@@ -7,7 +7,7 @@ using Lordaren.InfraElevage.Update.Repositories;
 
 namespace Lordaren.InfraElevage.Tests;
 
-/// <summary>Job 12: application versions with their files, and app files.</summary>
+/// <summary>Application versions with their files, and app files.</summary>
 public class UpdateTests : DatabaseTest
 {
     private static readonly UserId Publisher = new(2);
